@@ -1,0 +1,1 @@
+<%@ Application Inherits="caltevel.MvcApplication" Language="C#" %>
