@@ -148,6 +148,7 @@ namespace PgEF
             {
                 case DbPropertyExpression property: return Sql(property.Instance) + "." + Q(property.Property.Name);
                 case DbVariableReferenceExpression variable: return Q(groupVariables.TryGetValue(variable.VariableName, out var input) ? input : variable.VariableName);
+                case DbNullExpression _: return "NULL";
                 case DbParameterReferenceExpression parameter: return "@" + parameter.ParameterName;
                 case DbConstantExpression constant: return Add("c" + Command.Parameters.Count, constant.ResultType, constant.Value);
                 case DbIsNullExpression isNull: return $"({Sql(isNull.Argument)} IS NULL)";
