@@ -48,5 +48,11 @@ namespace caltevel.Tests
             var list = (List<happyFamilyGeneralMes>)((ViewResult)new happyFamilyController().moreGeneralMes()).Model;
             Assert.Equal(new[] { "GeneralMes标题1", "GeneralMes标题2" }, list.Select(m => m.title).OrderBy(t => t));
         }
+
+        [Fact]
+        public void MoreStrategyIsEmptyWhileNoStrategyIsStored()
+        {
+            Assert.Empty((List<happyFamilyStrategy>)((ViewResult)new happyFamilyController().moreStrategy()).Model);
+        }
     }
 }

@@ -153,7 +153,7 @@ namespace caltevel.Controllers.happyFamily
         [Route("happyfamily/morestrategy")]
         public ActionResult moreStrategy()
         {
-            int strategyMaxId = db.Strategies.Max(u => u.ID);
+            int strategyMaxId = db.Strategies.Max(u => (int?)u.ID) ?? 0;
             List<happyFamilyStrategy> mode4 = db.Strategies.Where(b => b.ID <= strategyMaxId && b.ID > (strategyMaxId - 20)).ToList();
 
             return View(mode4);
