@@ -102,7 +102,7 @@ namespace PgEF
         {
             [DbExpressionKind.Equals] = "=", [DbExpressionKind.NotEquals] = "<>", [DbExpressionKind.LessThan] = "<",
             [DbExpressionKind.LessThanOrEquals] = "<=", [DbExpressionKind.GreaterThan] = ">", [DbExpressionKind.GreaterThanOrEquals] = ">=",
-            [DbExpressionKind.And] = "AND", [DbExpressionKind.Or] = "OR", [DbExpressionKind.Minus] = "-", [DbExpressionKind.Plus] = "+",
+            [DbExpressionKind.And] = "AND", [DbExpressionKind.Or] = "OR", [DbExpressionKind.Minus] = "-",
         };
 
         public static string Q(string name) => "\"" + name + "\"";
@@ -152,7 +152,6 @@ namespace PgEF
                 case DbParameterReferenceExpression parameter: return "@" + parameter.ParameterName;
                 case DbConstantExpression constant: return Add("c" + Command.Parameters.Count, constant.ResultType, constant.Value);
                 case DbIsNullExpression isNull: return $"({Sql(isNull.Argument)} IS NULL)";
-                case DbNotExpression not: return $"(NOT {Sql(not.Argument)})";
                 case DbBinaryExpression binary: return $"({Sql(binary.Left)} {Operators[e.ExpressionKind]} {Sql(binary.Right)})";
                 case DbArithmeticExpression arithmetic: return $"({Sql(arithmetic.Arguments[0])} {Operators[e.ExpressionKind]} {Sql(arithmetic.Arguments[1])})";
             }
