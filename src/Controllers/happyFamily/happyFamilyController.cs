@@ -64,16 +64,17 @@ namespace caltevel.Controllers.happyFamily
         {
             // Only the "happyfamily" value fills the detail fields. Any other value is passed to
             // the view as ViewBag.pro, with no item loaded.
-            if (pro.Equals("happyfamily"))
+            if (pro == "happyfamily")
             {
 
                 // The type strings are compared case-sensitively, so "News" falls through to the
                 // empty branch.
-                if (type.Equals("news"))
+                if (type == "news")
                 {
-                    // Looks the item up by its index column, not by ID. First takes the first
-                    // match if several rows share an index.
-                    happyFamilyNews mode = db.Newses.Where(d => d.index == index).First();
+                    // Looks the item up by its index column, not by ID. FirstOrDefault takes the
+                    // first match if several rows share an index; no match answers 404.
+                    happyFamilyNews mode = db.Newses.Where(d => d.index == index).FirstOrDefault();
+                    if (mode == null) return HttpNotFound();
                     ViewBag.title = mode.title;
                     ViewBag.intro = mode.intro;
                     ViewBag.content = mode.content;
@@ -82,27 +83,30 @@ namespace caltevel.Controllers.happyFamily
                     // type.
                     ViewBag.type = "新闻";
                 }
-                else if (type.Equals("activity"))
+                else if (type == "activity")
                 {
-                    happyFamilyActivity mode = db.Activities.Where(d => d.index == index).First();
+                    happyFamilyActivity mode = db.Activities.Where(d => d.index == index).FirstOrDefault();
+                    if (mode == null) return HttpNotFound();
                     ViewBag.title = mode.title;
                     ViewBag.intro = mode.intro;
                     ViewBag.content = mode.content;
                     ViewBag.time = mode.createTime;
                     ViewBag.type = "活动";
                 }
-                else if (type.Equals("generalmes"))
+                else if (type == "generalmes")
                 {
-                    happyFamilyGeneralMes mode = db.GeneralMeses.Where(d => d.index == index).First();
+                    happyFamilyGeneralMes mode = db.GeneralMeses.Where(d => d.index == index).FirstOrDefault();
+                    if (mode == null) return HttpNotFound();
                     ViewBag.title = mode.title;
                     ViewBag.intro = mode.intro;
                     ViewBag.content = mode.content;
                     ViewBag.time = mode.createTime;
                     ViewBag.type = "公告";
                 }
-                else if (type.Equals("strategy"))
+                else if (type == "strategy")
                 {
-                    happyFamilyStrategy mode = db.Strategies.Where(d => d.index == index).First();
+                    happyFamilyStrategy mode = db.Strategies.Where(d => d.index == index).FirstOrDefault();
+                    if (mode == null) return HttpNotFound();
                     ViewBag.title = mode.title;
                     ViewBag.intro = mode.intro;
                     ViewBag.content = mode.content;
@@ -159,5 +163,13 @@ namespace caltevel.Controllers.happyFamily
             return View(mode4);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }
