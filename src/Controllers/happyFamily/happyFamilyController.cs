@@ -28,32 +28,32 @@ namespace caltevel.Controllers.happyFamily
             // Takes rows whose ID falls in (max-5, max]. With a max of 12 that is IDs 8 to 12, so
             // at most five rows and fewer if IDs in that range are missing. No ordering is applied
             // here.
-            List<happyFamilyNews> mode1 = db.Newses.Where(b => b.ID <= newsMaxId && b.ID > (newsMaxId - 5)).ToList();
+            List<happyFamilyNews> newses = db.Newses.Where(b => b.ID <= newsMaxId && b.ID > (newsMaxId - 5)).ToList();
 
-            model.Newses = mode1;
+            model.Newses = newses;
 
             //============================================================================
             //activity 的部分
             int activityMaxId = db.Activities.Max(u => (int?)u.ID) ?? 0;
             // The cast to int? lets Max return null on an empty table, and the ?? turns that into
             // 0. The range (-5, 0] then matches nothing, so the list comes back empty.
-            List<happyFamilyActivity> mode2 = db.Activities.Where(b => b.ID <= activityMaxId && b.ID > (activityMaxId - 5)).ToList();
+            List<happyFamilyActivity> activities = db.Activities.Where(b => b.ID <= activityMaxId && b.ID > (activityMaxId - 5)).ToList();
 
-            model.Activities = mode2;
+            model.Activities = activities;
 
             //============================================================================
             //generalMes 的部分
             int generalMesMaxId = db.GeneralMeses.Max(u => (int?)u.ID) ?? 0;
-            List<happyFamilyGeneralMes> mode3 = db.GeneralMeses.Where(b => b.ID <= generalMesMaxId && b.ID > (generalMesMaxId - 5)).ToList();
+            List<happyFamilyGeneralMes> generalMeses = db.GeneralMeses.Where(b => b.ID <= generalMesMaxId && b.ID > (generalMesMaxId - 5)).ToList();
 
-            model.GeneralMeses = mode3;
+            model.GeneralMeses = generalMeses;
 
             //============================================================================
             //strategy 的部分
             int strategyMaxId = db.Strategies.Max(u => (int?)u.ID) ?? 0;
-            List<happyFamilyStrategy> mode4 = db.Strategies.Where(b => b.ID <= strategyMaxId && b.ID > (strategyMaxId - 5)).ToList();
+            List<happyFamilyStrategy> strategies = db.Strategies.Where(b => b.ID <= strategyMaxId && b.ID > (strategyMaxId - 5)).ToList();
 
-            model.Strategies = mode4;
+            model.Strategies = strategies;
 
             //============================================================================
             return View("HappyFamilyPage1", model);
@@ -73,44 +73,44 @@ namespace caltevel.Controllers.happyFamily
                 {
                     // Looks the item up by its index column, not by ID. FirstOrDefault takes the
                     // first match if several rows share an index; no match answers 404.
-                    happyFamilyNews mode = db.Newses.Where(d => d.index == index).FirstOrDefault();
-                    if (mode == null) return HttpNotFound();
-                    ViewBag.title = mode.title;
-                    ViewBag.intro = mode.intro;
-                    ViewBag.content = mode.content;
-                    ViewBag.time = mode.createTime;
+                    happyFamilyNews item = db.Newses.Where(d => d.index == index).FirstOrDefault();
+                    if (item == null) return HttpNotFound();
+                    ViewBag.title = item.title;
+                    ViewBag.intro = item.intro;
+                    ViewBag.content = item.content;
+                    ViewBag.time = item.createTime;
                     // This label is the category name the view shows, and there is one per content
                     // type.
                     ViewBag.type = "新闻";
                 }
                 else if (type == "activity")
                 {
-                    happyFamilyActivity mode = db.Activities.Where(d => d.index == index).FirstOrDefault();
-                    if (mode == null) return HttpNotFound();
-                    ViewBag.title = mode.title;
-                    ViewBag.intro = mode.intro;
-                    ViewBag.content = mode.content;
-                    ViewBag.time = mode.createTime;
+                    happyFamilyActivity item = db.Activities.Where(d => d.index == index).FirstOrDefault();
+                    if (item == null) return HttpNotFound();
+                    ViewBag.title = item.title;
+                    ViewBag.intro = item.intro;
+                    ViewBag.content = item.content;
+                    ViewBag.time = item.createTime;
                     ViewBag.type = "活动";
                 }
                 else if (type == "generalmes")
                 {
-                    happyFamilyGeneralMes mode = db.GeneralMeses.Where(d => d.index == index).FirstOrDefault();
-                    if (mode == null) return HttpNotFound();
-                    ViewBag.title = mode.title;
-                    ViewBag.intro = mode.intro;
-                    ViewBag.content = mode.content;
-                    ViewBag.time = mode.createTime;
+                    happyFamilyGeneralMes item = db.GeneralMeses.Where(d => d.index == index).FirstOrDefault();
+                    if (item == null) return HttpNotFound();
+                    ViewBag.title = item.title;
+                    ViewBag.intro = item.intro;
+                    ViewBag.content = item.content;
+                    ViewBag.time = item.createTime;
                     ViewBag.type = "公告";
                 }
                 else if (type == "strategy")
                 {
-                    happyFamilyStrategy mode = db.Strategies.Where(d => d.index == index).FirstOrDefault();
-                    if (mode == null) return HttpNotFound();
-                    ViewBag.title = mode.title;
-                    ViewBag.intro = mode.intro;
-                    ViewBag.content = mode.content;
-                    ViewBag.time = mode.createTime;
+                    happyFamilyStrategy item = db.Strategies.Where(d => d.index == index).FirstOrDefault();
+                    if (item == null) return HttpNotFound();
+                    ViewBag.title = item.title;
+                    ViewBag.intro = item.intro;
+                    ViewBag.content = item.content;
+                    ViewBag.time = item.createTime;
                     ViewBag.type = "攻略";
                 }
                 else
@@ -134,33 +134,33 @@ namespace caltevel.Controllers.happyFamily
             int generalMesMaxId = db.GeneralMeses.Max(u => u.ID);
             // Uses the same ID window as the overview, widened to 20. With a max of 50 that is IDs
             // 31 to 50.
-            List<happyFamilyGeneralMes> mode3 = db.GeneralMeses.Where(b => b.ID <= generalMesMaxId && b.ID > (generalMesMaxId - 20)).ToList();
-            return View(mode3);
+            List<happyFamilyGeneralMes> generalMeses = db.GeneralMeses.Where(b => b.ID <= generalMesMaxId && b.ID > (generalMesMaxId - 20)).ToList();
+            return View(generalMeses);
         }
 
         [Route("happyfamily/morenews")]
         public ActionResult moreNews()
         {
             int newsMaxId = db.Newses.Max(u => u.ID);
-            List<happyFamilyNews> mode1 = db.Newses.Where(b => b.ID <= newsMaxId && b.ID > (newsMaxId - 20)).ToList();
-            return View(mode1);
+            List<happyFamilyNews> newses = db.Newses.Where(b => b.ID <= newsMaxId && b.ID > (newsMaxId - 20)).ToList();
+            return View(newses);
         }
 
         [Route("happyfamily/moreactivity")]
         public ActionResult moreActivity()
         {
             int activityMaxId = db.Activities.Max(u => u.ID);
-            List<happyFamilyActivity> mode2 = db.Activities.Where(b => b.ID <= activityMaxId && b.ID > (activityMaxId - 20)).ToList();
-            return View(mode2);
+            List<happyFamilyActivity> activities = db.Activities.Where(b => b.ID <= activityMaxId && b.ID > (activityMaxId - 20)).ToList();
+            return View(activities);
         }
 
         [Route("happyfamily/morestrategy")]
         public ActionResult moreStrategy()
         {
             int strategyMaxId = db.Strategies.Max(u => (int?)u.ID) ?? 0;
-            List<happyFamilyStrategy> mode4 = db.Strategies.Where(b => b.ID <= strategyMaxId && b.ID > (strategyMaxId - 20)).ToList();
+            List<happyFamilyStrategy> strategies = db.Strategies.Where(b => b.ID <= strategyMaxId && b.ID > (strategyMaxId - 20)).ToList();
 
-            return View(mode4);
+            return View(strategies);
         }
 
         protected override void Dispose(bool disposing)
