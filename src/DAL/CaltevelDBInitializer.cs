@@ -16,7 +16,7 @@ namespace caltevel.DAL
         /// </summary>
         protected override void Seed(CaltevelDBContext context)
         {
-            var Newss = new List<CaltevelNews>{
+            var newses = new List<CaltevelNews>{
                 new CaltevelNews{
                     ID=1,
                     index="160420_01",
@@ -36,7 +36,7 @@ namespace caltevel.DAL
                 }
             };
 
-            Newss.ForEach(s => context.Newses.Add(s));
+            newses.ForEach(s => context.Newses.Add(s));
             // Saving per set commits news before activities and messages. A failure in a later set
             // leaves the earlier rows in place.
             context.SaveChanges();

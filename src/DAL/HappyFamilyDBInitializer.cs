@@ -16,7 +16,7 @@ namespace caltevel.DAL
         /// </summary>
         protected override void Seed(happyFamilyDBContext context)
         {
-            var Newss = new List<happyFamilyNews>{
+            var newses = new List<happyFamilyNews>{
                 new happyFamilyNews{
                     ID=1,
                     index="160420_01",
@@ -38,7 +38,7 @@ namespace caltevel.DAL
 
             // Each list is saved before the next is built, so every set is committed on its own.
             // If a later SaveChanges throws, the sets already saved stay in the new database.
-            Newss.ForEach(s => context.Newses.Add(s));
+            newses.ForEach(s => context.Newses.Add(s));
             context.SaveChanges();
 
             var activities = new List<happyFamilyActivity>{
@@ -64,7 +64,7 @@ namespace caltevel.DAL
             activities.ForEach(s => context.Activities.Add(s));
             context.SaveChanges();
 
-            var generalMess = new List<happyFamilyGeneralMes>{
+            var generalMeses = new List<happyFamilyGeneralMes>{
                 new happyFamilyGeneralMes{
                     ID=1,
                     index="160420_01",
@@ -86,7 +86,7 @@ namespace caltevel.DAL
 
             // Strategies has a set on the context but gets no seed rows here, so that table starts
             // empty.
-            generalMess.ForEach(s => context.GeneralMeses.Add(s));
+            generalMeses.ForEach(s => context.GeneralMeses.Add(s));
             context.SaveChanges();
         }
     }
